@@ -169,9 +169,8 @@ namespace Knn
             else if (K is double)
             {
                 double K_double = (double) K;
-                // Only positive fractional parts are checked, so a negative value such as -2.5
-                // passes here and is rounded by Convert.ToInt32.
-                if(K_double % 1 >= 1E-8)
+                // The fraction's magnitude is checked, so -2.5 is rejected as well as 2.5.
+                if(Math.Abs(K_double % 1) >= 1E-8)
                     throw new ArgumentException("Invalid parameter for K!");
 
                 K_Int32 = Convert.ToInt32(K_double);
