@@ -81,7 +81,7 @@ namespace Tests
         {
             Excel.Worksheet sheet = Sheet();
             ExcelAdapter adapter = new ExcelAdapter();
-            CultureInfo german = new CultureInfo("de-DE");
+            CultureInfo original = Thread.CurrentThread.CurrentCulture, german = new CultureInfo("de-DE");
             Thread.CurrentThread.CurrentCulture = german;
 
             Assert.Throws<ArgumentException>(() => adapter.Knn(2.0, R(sheet, "B9:B11"), R(sheet, "C9:C11"), null));
@@ -91,6 +91,7 @@ namespace Tests
             Assert.Throws<ArgumentException>(() => adapter.Knn("2", R(sheet, "B9:B11"), R(sheet, "C9:C11"), 2.2));
             Assert.Throws<ArgumentException>(() => adapter.Knn(2.0, R(sheet, "B9:B11"), R(sheet, "C9:D11"), 2.2));
             Assert.Same(german, Thread.CurrentThread.CurrentCulture);
+            Thread.CurrentThread.CurrentCulture = original;
         }
     }
 }
