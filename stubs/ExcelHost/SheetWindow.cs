@@ -113,6 +113,7 @@ namespace ExcelHost
                     view.Style.Font = fonts[((bool)cell.Font.Bold ? 1 : 0) + ((bool)cell.Font.Italic ? 2 : 0)];
                 }
             }
+            grid.Invalidate();
         }
     }
 }
