@@ -32,12 +32,8 @@ namespace Knn
 
         private static object Argument(Excel.Worksheet sheet, string text)
         {
-            double number;
-            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-            {
-                return number;
-            }
-            return sheet.get_Range(text, Type.Missing);
+            object number = Excel.Worksheet.ParseText(text);
+            return number is double ? number : sheet.get_Range(text, Type.Missing);
         }
     }
 }

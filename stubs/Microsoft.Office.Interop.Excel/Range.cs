@@ -211,15 +211,9 @@ namespace Microsoft.Office.Interop.Excel
 
         internal void Update(Action<Cell> change)
         {
-            foreach (Area a in areas)
+            foreach (int[] cell in Positions())
             {
-                for (int r = a.Row1; r <= a.Row2; r++)
-                {
-                    for (int c = a.Col1; c <= a.Col2; c++)
-                    {
-                        sheet.Update(r, c, change);
-                    }
-                }
+                sheet.Update(cell[0], cell[1], change);
             }
         }
 
@@ -230,17 +224,18 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         internal IEnumerable<double> Numbers()
         {
+            return Positions().Select(cell => sheet.Peek(cell[0], cell[1]).Value).OfType<double>();
+        }
+
+        private IEnumerable<int[]> Positions()
+        {
             foreach (Area a in areas)
             {
                 for (int r = a.Row1; r <= a.Row2; r++)
                 {
                     for (int c = a.Col1; c <= a.Col2; c++)
                     {
-                        object value = sheet.Peek(r, c).Value;
-                        if (value is double)
-                        {
-                            yield return (double)value;
-                        }
+                        yield return new[] { r, c };
                     }
                 }
             }

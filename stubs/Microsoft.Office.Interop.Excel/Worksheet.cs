@@ -98,10 +98,17 @@ namespace Microsoft.Office.Interop.Excel
             ProtectContents = On(Contents, true);
             ProtectScenarios = On(Scenarios, true);
             ProtectionMode = On(UserInterfaceOnly, false);
-            Protection.Set(On(AllowFormattingCells, false), On(AllowFormattingColumns, false),
-                On(AllowFormattingRows, false), On(AllowInsertingColumns, false), On(AllowInsertingRows, false),
-                On(AllowInsertingHyperlinks, false), On(AllowDeletingColumns, false), On(AllowDeletingRows, false),
-                On(AllowSorting, false), On(AllowFiltering, false), On(AllowUsingPivotTables, false));
+            Protection.AllowFormattingCells = On(AllowFormattingCells, false);
+            Protection.AllowFormattingColumns = On(AllowFormattingColumns, false);
+            Protection.AllowFormattingRows = On(AllowFormattingRows, false);
+            Protection.AllowInsertingColumns = On(AllowInsertingColumns, false);
+            Protection.AllowInsertingRows = On(AllowInsertingRows, false);
+            Protection.AllowInsertingHyperlinks = On(AllowInsertingHyperlinks, false);
+            Protection.AllowDeletingColumns = On(AllowDeletingColumns, false);
+            Protection.AllowDeletingRows = On(AllowDeletingRows, false);
+            Protection.AllowSorting = On(AllowSorting, false);
+            Protection.AllowFiltering = On(AllowFiltering, false);
+            Protection.AllowUsingPivotTables = On(AllowUsingPivotTables, false);
         }
 
         public void Unprotect(object Password)
@@ -205,33 +212,16 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Protection
     {
-        public bool AllowFormattingCells { get; private set; }
-        public bool AllowFormattingColumns { get; private set; }
-        public bool AllowFormattingRows { get; private set; }
-        public bool AllowInsertingColumns { get; private set; }
-        public bool AllowInsertingRows { get; private set; }
-        public bool AllowInsertingHyperlinks { get; private set; }
-        public bool AllowDeletingColumns { get; private set; }
-        public bool AllowDeletingRows { get; private set; }
-        public bool AllowSorting { get; private set; }
-        public bool AllowFiltering { get; private set; }
-        public bool AllowUsingPivotTables { get; private set; }
-
-        internal void Set(bool formattingCells, bool formattingColumns, bool formattingRows, bool insertingColumns,
-            bool insertingRows, bool insertingHyperlinks, bool deletingColumns, bool deletingRows, bool sorting,
-            bool filtering, bool usingPivotTables)
-        {
-            AllowFormattingCells = formattingCells;
-            AllowFormattingColumns = formattingColumns;
-            AllowFormattingRows = formattingRows;
-            AllowInsertingColumns = insertingColumns;
-            AllowInsertingRows = insertingRows;
-            AllowInsertingHyperlinks = insertingHyperlinks;
-            AllowDeletingColumns = deletingColumns;
-            AllowDeletingRows = deletingRows;
-            AllowSorting = sorting;
-            AllowFiltering = filtering;
-            AllowUsingPivotTables = usingPivotTables;
-        }
+        public bool AllowFormattingCells { get; internal set; }
+        public bool AllowFormattingColumns { get; internal set; }
+        public bool AllowFormattingRows { get; internal set; }
+        public bool AllowInsertingColumns { get; internal set; }
+        public bool AllowInsertingRows { get; internal set; }
+        public bool AllowInsertingHyperlinks { get; internal set; }
+        public bool AllowDeletingColumns { get; internal set; }
+        public bool AllowDeletingRows { get; internal set; }
+        public bool AllowSorting { get; internal set; }
+        public bool AllowFiltering { get; internal set; }
+        public bool AllowUsingPivotTables { get; internal set; }
     }
 }
