@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -152,6 +153,20 @@ namespace Tests
             Assert.Equal(new[] { "$AF$10,$AF$11", "$AF$9", "$B$2" }, series.Select(s => Address(s.XValues)));
             Assert.Equal(new[] { "$B$10,$B$11", "$B$9", "$B$7" }, series.Select(s => Address(s.Values)));
             Assert.Equal(0.0, R("B2").Value2);
+        }
+
+        [Fact]
+        public void CalcWithASemicolonListSeparatorStillJoinsAreasWithCommas()
+        {
+            EnterData();
+            CultureInfo original = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            string[] box = Click("button1");
+            CultureInfo.CurrentCulture = original;
+
+            Assert.Null(box);
+            Assert.Equal(new object[] { false, true, true }, new[] { "B9", "B10", "AG11" }.Select(a => R(a).Font.Bold));
+            Assert.Equal("$AF$10,$AF$11", Address(Series()[0].XValues));
         }
 
         [Fact]

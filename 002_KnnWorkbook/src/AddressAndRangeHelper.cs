@@ -57,13 +57,12 @@ namespace KnnWorkbook
     }
 
     /// <summary>
-    /// One range over all the given cells; the addresses are joined with the current culture's list
-    /// separator, as highlightKNearestNeighbours does.
+    /// One range over all the given cells; the addresses are joined with commas, as
+    /// highlightKNearestNeighbours does.
     /// </summary>
     public Excel.Range assembleRange(IList<string> cellAddresses)
     {
-      string separator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-      return worksheet.get_Range(string.Join(separator, cellAddresses), Type.Missing);
+      return worksheet.get_Range(string.Join(",", cellAddresses), Type.Missing);
     }
   }
 }

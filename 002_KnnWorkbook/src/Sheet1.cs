@@ -704,10 +704,9 @@ namespace KnnWorkbook
         nearestNeighboursRows.Borders.LineStyle = Excel.XlLineStyle.xlLineStyleNone;
       }
 
-      // Areas in a multi-area address are joined with the current culture's list separator, which
-      // is the separator that get_Range is given here. Example with a German list separator:
-      // "B12:AG12;B9:AG9".
-      string separator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+      // Areas in a multi-area address are joined with a comma, which the object model expects
+      // whatever the culture's list separator. Example: "B12:AG12,B9:AG9".
+      string separator = ",";
       StringBuilder addrStrBuilder = new StringBuilder();
       for (int i = 0; i < k; i++)
       {
@@ -802,6 +801,7 @@ namespace KnnWorkbook
       // Charts cannot be added or changed on a protected sheet. Protection is lifted here and
       // restored at the end with the same settings.
       bool protectionWasNeccessary = this.ProtectContents;
+      bool drawingObjectsWereProtected = this.ProtectDrawingObjects, scenariosWereProtected = this.ProtectScenarios, userInterfaceOnly = this.ProtectionMode;
       if (protectionWasNeccessary)
       {
         this.Unprotect(WORKSHEET_PROTECTION_PASSWORD);
@@ -940,7 +940,7 @@ namespace KnnWorkbook
       {
         // Protection is restored with its previous options. The third argument (contents) is
         // forced to true, because contents protection was on when this branch was entered.
-        this.Protect(WORKSHEET_PROTECTION_PASSWORD, this.ProtectDrawingObjects, true, this.ProtectScenarios, this.ProtectionMode, this.Protection.AllowFormattingCells, this.Protection.AllowFormattingColumns, this.Protection.AllowFormattingRows, this.Protection.AllowInsertingColumns, this.Protection.AllowInsertingRows, this.Protection.AllowInsertingHyperlinks, this.Protection.AllowDeletingColumns, this.Protection.AllowDeletingRows, this.Protection.AllowSorting, this.Protection.AllowFiltering, this.Protection.AllowUsingPivotTables);
+        this.Protect(WORKSHEET_PROTECTION_PASSWORD, drawingObjectsWereProtected, true, scenariosWereProtected, userInterfaceOnly, this.Protection.AllowFormattingCells, this.Protection.AllowFormattingColumns, this.Protection.AllowFormattingRows, this.Protection.AllowInsertingColumns, this.Protection.AllowInsertingRows, this.Protection.AllowInsertingHyperlinks, this.Protection.AllowDeletingColumns, this.Protection.AllowDeletingRows, this.Protection.AllowSorting, this.Protection.AllowFiltering, this.Protection.AllowUsingPivotTables);
       }
     }
 

@@ -30,17 +30,14 @@ namespace Microsoft.Office.Interop.Excel
         public int Cols { get { return Col2 - Col1 + 1; } }
 
         /// <summary>
-        /// "B9", "$B$9", "B9:B65536", and several of them joined by the current culture's list
-        /// separator or a comma.
+        /// "B9", "$B$9", "B9:B65536", and several of them joined by commas, whatever the culture.
         /// </summary>
         public static Area[] ParseAddress(string address)
         {
-            char[] separators = (CultureInfo.CurrentCulture.TextInfo.ListSeparator + ",").ToCharArray();
-            return address.Split(separators, StringSplitOptions.RemoveEmptyEntries).Select(part =>
+            return address.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(part =>
             {
-                string[] corners = part.Trim().Split(':');
-                int[] a = ParseCell(corners[0]), b = ParseCell(corners[corners.Length - 1]);
-                return new Area(Math.Min(a[0], b[0]), Math.Min(a[1], b[1]), Math.Max(a[0], b[0]), Math.Max(a[1], b[1]));
+                int[][] corners = part.Trim().Split(':').Select(ParseCell).ToArray();
+                return new Area(corners.Min(c => c[0]), corners.Min(c => c[1]), corners.Max(c => c[0]), corners.Max(c => c[1]));
             }).ToArray();
         }
 

@@ -67,8 +67,8 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// An address such as "B9", "$B$9:$B$20" or several areas joined by the list separator or a
-        /// comma; or two ranges, giving the rectangle that spans both.
+        /// An address such as "B9", "$B$9:$B$20" or several areas joined by commas; or two ranges,
+        /// giving the rectangle that spans both.
         /// </summary>
         public Range get_Range(object Cell1, object Cell2)
         {
