@@ -21,8 +21,7 @@ namespace Knn
             double sum = 0;
             foreach (double number in numbers)
             {
-                double current = (double)number;
-                sum += current;
+                sum += number;
             }
 
             return sum / numbers.Count;
@@ -51,17 +50,17 @@ namespace Knn
                 divident += ((xs[i] - mean_x) * (ys[i] - mean_y));
             }
 
-            double xyDivisor = 0;
+            double yDivisor = 0;
             double xDivisor = 0;
             for (int i = 0; i < xs.Count; i++)
             {
                 double x = Math.Pow(xs[i] - mean_x, 2);
                 double y = Math.Pow(ys[i] - mean_y, 2);
                 xDivisor += x;
-                xyDivisor += y;
+                yDivisor += y;
             }
 
-            double quotient = Math.Sqrt(xDivisor * xyDivisor);
+            double quotient = Math.Sqrt(xDivisor * yDivisor);
             // Correlations with magnitude up to 0.01 are rejected because the coefficient later
             // becomes a distance weight and such an input would carry almost no weight.
             if (divident == 0 || quotient == 0 || isAlmostZero(divident / quotient, 0.01))
@@ -88,8 +87,7 @@ namespace Knn
             double sum = 0;
             foreach (double x in xs)
             {
-                double current = (double)x;
-                sum += (Math.Pow(current - mean_x, 2));
+                sum += (Math.Pow(x - mean_x, 2));
             }
 
             // Example: values 1, 2, 3 give mean 2, squared sum 2, and sqrt(2/2) = 1.
