@@ -154,9 +154,6 @@ namespace KnnWorkbook
 
         chartObjects = (Excel.ChartObjects)this.ChartObjects(missing);
 
-        Excel.Range eucDistRange = (Excel.Range)this.Cells[9, COLUMN_NUMBER_EUCLID_DIST];
-        Excel.Range rankRange = (Excel.Range)this.Cells[9, COLUMN_NUMBER_RANKING];
-
         knnImpl = new KnnImpl();
 
         // Set only after all setup has succeeded. The handlers check this flag before undoing
@@ -282,7 +279,7 @@ namespace KnnWorkbook
 
         double knnResult = knnImpl.Knn(k, targetDataValues, inputValueTuples);
 
-        Excel.Range targetDataRefRange = (Excel.Range)this.Cells[7, targetDataColumnNumber];
+        Excel.Range targetDataRefRange = (Excel.Range)this.Cells[ROW_NUMBER_REFERENCE_DATA, targetDataColumnNumber];
         targetDataRefRange.Value2 = knnResult;
         // The old results are cleared before the new ones are written. A new data set may be
         // shorter than the previous one, and leftover cells would otherwise remain.
@@ -428,7 +425,7 @@ namespace KnnWorkbook
     /// </summary>
     private Excel.Range readTargetData(int expectedNumberOfRows)
     {
-      Excel.Range firstUsedCellInColumnOfTargetData = (Excel.Range)this.Cells[9, targetDataColumnNumber];
+      Excel.Range firstUsedCellInColumnOfTargetData = (Excel.Range)this.Cells[ROW_NUMBER_INPUT_DATA_FIRST_ROW, targetDataColumnNumber];
       Excel.Range targetDataRange = guessUsedRangeInColumn(firstUsedCellInColumnOfTargetData);
 
       targetDataRange.Interior.ColorIndex = COLOR_INDEX_DARK_ORANGE;
@@ -452,7 +449,7 @@ namespace KnnWorkbook
         for (int i = 0; i < expectedNumberOfRows - actualNumberOfRows; i++)
         {
           // Data starts at row 9, so the first missing row is 9 + actual row count.
-          string invalidCellAddress = addressAndRangeHelper.assembleCellAddress(targetDataColumnNumber, 9 + actualNumberOfRows + i);
+          string invalidCellAddress = addressAndRangeHelper.assembleCellAddress(targetDataColumnNumber, ROW_NUMBER_INPUT_DATA_FIRST_ROW + actualNumberOfRows + i);
           invalidRangeBuilder.Append(invalidCellAddress);
           if (i + 1 < expectedNumberOfRows - actualNumberOfRows)
           {
@@ -466,7 +463,7 @@ namespace KnnWorkbook
         StringBuilder invalidRangeBuilder = new StringBuilder(EXC_MSG_INVALID_INPUT_DATA);
         for (int i = 0; i < actualNumberOfRows - expectedNumberOfRows; i++)
         {
-          string invalidCellAddress = addressAndRangeHelper.assembleCellAddress(targetDataColumnNumber, 9 + expectedNumberOfRows + i);
+          string invalidCellAddress = addressAndRangeHelper.assembleCellAddress(targetDataColumnNumber, ROW_NUMBER_INPUT_DATA_FIRST_ROW + expectedNumberOfRows + i);
           invalidRangeBuilder.Append(invalidCellAddress);
           if (i + 1 < actualNumberOfRows - expectedNumberOfRows)
           {
@@ -677,12 +674,12 @@ namespace KnnWorkbook
       }
       Excel.Range firstOutputCell = (Excel.Range)this.Cells[ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_EUCLID_DIST];
       // The offset 9 is the first data row. A zero-based index i is written to sheet row i + 9.
-      Excel.Range lastOutputCell = (Excel.Range)this.Cells[lastUsedOutputRowNumber + 9, COLUMN_NUMBER_EUCLID_DIST];
+      Excel.Range lastOutputCell = (Excel.Range)this.Cells[lastUsedOutputRowNumber + ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_EUCLID_DIST];
       Excel.Range eucDistsOutputRange = this.get_Range(firstOutputCell, lastOutputCell);
       eucDistsOutputRange.Value2 = eucDistOutput;
 
       Excel.Range firstOutputCell2 = (Excel.Range)this.Cells[ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_RANKING];
-      Excel.Range lastOutputCell2 = (Excel.Range)this.Cells[lastUsedOutputRowNumber + 9, COLUMN_NUMBER_RANKING];
+      Excel.Range lastOutputCell2 = (Excel.Range)this.Cells[lastUsedOutputRowNumber + ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_RANKING];
       Excel.Range rankOutputRange = this.get_Range(firstOutputCell2, lastOutputCell2);
       rankOutputRange.Value2 = rankOutput;
     }
@@ -714,7 +711,7 @@ namespace KnnWorkbook
         // entries are the k nearest rows.
         KeyValuePair<double, int> pair = euclideanDistancesOrdered.ElementAt(i);
         int rowNumber = pair.Value + ROW_NUMBER_INPUT_DATA_FIRST_ROW;
-        string cellAddr1 = addressAndRangeHelper.assembleCellAddress(2, rowNumber, false);
+        string cellAddr1 = addressAndRangeHelper.assembleCellAddress(COLUMN_NUMBER_INPUT_DATA_FIRST_COLUMN, rowNumber, false);
         string cellAddr2 = addressAndRangeHelper.assembleCellAddress(COLUMN_NUMBER_RANKING, rowNumber, false);
         addrStrBuilder.Append(cellAddr1).Append(":").Append(cellAddr2).ToString();
         if (i + 1 < k)
@@ -901,7 +898,7 @@ namespace KnnWorkbook
       estimationValue.MarkerBackgroundColorIndex = (Excel.XlColorIndex)COLOR_INDEX_RED;
       estimationValue.MarkerForegroundColorIndex = (Excel.XlColorIndex)COLOR_INDEX_RED;
       estimationValue.XValues = minLocationDummyRange;
-      Excel.Range targetDataRefRange = (Excel.Range)this.Cells[7, targetDataColumnNumber];
+      Excel.Range targetDataRefRange = (Excel.Range)this.Cells[ROW_NUMBER_REFERENCE_DATA, targetDataColumnNumber];
       estimationValue.Values = targetDataRefRange;
       estimationValue.Name = "Schätzwert";
       estimationValue.HasDataLabels = false;
@@ -1625,10 +1622,10 @@ namespace KnnWorkbook
 
         // Column B is index 0, so column - 2 gives the checkbox for the column. Example: column D
         // (4) is checkbox_x3 at index 2.
-        Microsoft.Office.Tools.Excel.Controls.CheckBox formerTargetDataCheckBox = columnCheckBoxes[targetDataColumnNumber - 2];
+        Microsoft.Office.Tools.Excel.Controls.CheckBox formerTargetDataCheckBox = columnCheckBoxes[targetDataColumnNumber - COLUMN_NUMBER_INPUT_DATA_FIRST_COLUMN];
         formerTargetDataCheckBox.Enabled = true;
 
-        Excel.Range oldTargetDataRefRange = (Excel.Range)this.Cells[7, targetDataColumnNumber];
+        Excel.Range oldTargetDataRefRange = (Excel.Range)this.Cells[ROW_NUMBER_REFERENCE_DATA, targetDataColumnNumber];
         oldTargetDataRefRange.Interior.ColorIndex = COLOR_INDEX_NONE;
       }
 
@@ -1642,7 +1639,7 @@ namespace KnnWorkbook
       // list and the checkbox positions must cover the same columns, B to AE.
       targetDataColumnNumber = targetDataColumnRange.Column;
       
-      Microsoft.Office.Tools.Excel.Controls.CheckBox targetDataCheckBox = columnCheckBoxes[targetDataColumnNumber - 2];
+      Microsoft.Office.Tools.Excel.Controls.CheckBox targetDataCheckBox = columnCheckBoxes[targetDataColumnNumber - COLUMN_NUMBER_INPUT_DATA_FIRST_COLUMN];
       // Unchecking raises CheckedChanged, which removes the input colours before the target
       // colours are applied below.
       targetDataCheckBox.Checked = false;
@@ -1650,7 +1647,7 @@ namespace KnnWorkbook
 
       targetDataColumnRange.Interior.ColorIndex = COLOR_INDEX_LIGHT_ORANGE;
 
-      Excel.Range targetDataRefRange = (Excel.Range)this.Cells[7, targetDataColumnNumber];
+      Excel.Range targetDataRefRange = (Excel.Range)this.Cells[ROW_NUMBER_REFERENCE_DATA, targetDataColumnNumber];
       targetDataRefRange.Interior.ColorIndex = COLOR_INDEX_RED;
     }
 
