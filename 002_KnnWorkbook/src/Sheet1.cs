@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
@@ -83,8 +82,8 @@ namespace KnnWorkbook
 
     private IList<Microsoft.Office.Tools.Excel.Controls.CheckBox> columnCheckBoxes;
     /// <summary>
-    /// Multi-area address of the rows marked in the last run, joined with the list separator. It is
-    /// null before the first run.
+    /// Multi-area address of the rows marked in the last run, joined with commas. It is null before
+    /// the first run.
     /// </summary>
     private string nearestNeighboursRowsAddrStr;
     private int targetDataColumnNumber;
@@ -385,7 +384,7 @@ namespace KnnWorkbook
           var referenceData = referenceDataRange.Value2;
           // Each input column needs a value in row 7. That value is the query point the distances
           // are measured from.
-          if (null == referenceData || missing.Equals((object)referenceData))
+          if (null == referenceData || missing.Equals(referenceData))
           {
             string cellAddress = referenceDataRange.get_Address(missing, missing, Excel.XlReferenceStyle.xlA1, missing, missing);
             throw new KnnException(EXC_MSG_INVALID_REFERENCE_DATA + cellAddress);
@@ -678,9 +677,9 @@ namespace KnnWorkbook
       Excel.Range eucDistsOutputRange = this.get_Range(firstOutputCell, lastOutputCell);
       eucDistsOutputRange.Value2 = eucDistOutput;
 
-      Excel.Range firstOutputCell2 = (Excel.Range)this.Cells[ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_RANKING];
-      Excel.Range lastOutputCell2 = (Excel.Range)this.Cells[lastUsedOutputRowNumber + ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_RANKING];
-      Excel.Range rankOutputRange = this.get_Range(firstOutputCell2, lastOutputCell2);
+      Excel.Range firstRankOutputCell = (Excel.Range)this.Cells[ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_RANKING];
+      Excel.Range lastRankOutputCell = (Excel.Range)this.Cells[lastUsedOutputRowNumber + ROW_NUMBER_INPUT_DATA_FIRST_ROW, COLUMN_NUMBER_RANKING];
+      Excel.Range rankOutputRange = this.get_Range(firstRankOutputCell, lastRankOutputCell);
       rankOutputRange.Value2 = rankOutput;
     }
 
@@ -713,7 +712,7 @@ namespace KnnWorkbook
         int rowNumber = pair.Value + ROW_NUMBER_INPUT_DATA_FIRST_ROW;
         string cellAddr1 = addressAndRangeHelper.assembleCellAddress(COLUMN_NUMBER_INPUT_DATA_FIRST_COLUMN, rowNumber, false);
         string cellAddr2 = addressAndRangeHelper.assembleCellAddress(COLUMN_NUMBER_RANKING, rowNumber, false);
-        addrStrBuilder.Append(cellAddr1).Append(":").Append(cellAddr2).ToString();
+        addrStrBuilder.Append(cellAddr1).Append(":").Append(cellAddr2);
         if (i + 1 < k)
         {
           addrStrBuilder.Append(separator);
@@ -907,11 +906,11 @@ namespace KnnWorkbook
       estimationValue.AxisGroup = Excel.XlAxisGroup.xlSecondary;
 
       Excel.Axis secondY = (Excel.Axis)chart.Axes(Excel.XlAxisType.xlValue, Excel.XlAxisGroup.xlSecondary);
-      Excel.Axis primaryy = (Excel.Axis)chart.Axes(Excel.XlAxisType.xlValue, Excel.XlAxisGroup.xlPrimary);
+      Excel.Axis primaryY = (Excel.Axis)chart.Axes(Excel.XlAxisType.xlValue, Excel.XlAxisGroup.xlPrimary);
       // The secondary value axis copies the primary scale. Without this, the estimate point would
       // use its own automatic scale and appear at the wrong height.
-      secondY.MinimumScale = primaryy.MinimumScale;
-      secondY.MaximumScale = primaryy.MaximumScale;
+      secondY.MinimumScale = primaryY.MinimumScale;
+      secondY.MaximumScale = primaryY.MaximumScale;
      
       secondY.TickLabelPosition = Excel.XlTickLabelPosition.xlTickLabelPositionNone;
 
@@ -920,9 +919,9 @@ namespace KnnWorkbook
       // and labels are hidden, and its scale is copied from the primary x axis.
       chart.set_HasAxis(Excel.XlAxisType.xlCategory, Excel.XlAxisGroup.xlSecondary, true);
       Excel.Axis secondX = (Excel.Axis)chart.Axes(Excel.XlAxisType.xlCategory, Excel.XlAxisGroup.xlSecondary);
-      Excel.Axis primaryx = (Excel.Axis)chart.Axes(Excel.XlAxisType.xlCategory, Excel.XlAxisGroup.xlPrimary);
-      secondX.MinimumScale = primaryx.MinimumScale;
-      secondX.MaximumScale = primaryx.MaximumScale;
+      Excel.Axis primaryX = (Excel.Axis)chart.Axes(Excel.XlAxisType.xlCategory, Excel.XlAxisGroup.xlPrimary);
+      secondX.MinimumScale = primaryX.MinimumScale;
+      secondX.MaximumScale = primaryX.MaximumScale;
       secondX.MajorTickMark = Excel.XlTickMark.xlTickMarkNone;
       secondX.MinorTickMark = Excel.XlTickMark.xlTickMarkNone;
       secondX.TickLabelPosition = Excel.XlTickLabelPosition.xlTickLabelPositionNone;
@@ -946,9 +945,9 @@ namespace KnnWorkbook
     /// </summary>
     private void deleteAllSeries(Excel.SeriesCollection seriesCollection)
     {
-      foreach (Excel.Series serie in seriesCollection)
+      foreach (Excel.Series series in seriesCollection)
       {
-        serie.Delete();
+        series.Delete();
       }
     }
 
@@ -1614,9 +1613,9 @@ namespace KnnWorkbook
       // Nothing is cleared during startup, because no previous target has been coloured yet.
       if (isInitialized)
       {
-        string formerColumnName = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, ROW_NUMBER_INPUT_DATA_FIRST_ROW);
-        string lastColumnName = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, this.Rows.Count);
-        string formerColumnLogicalRangeName = new StringBuilder().Append(formerColumnName).Append(":").Append(lastColumnName).ToString();
+        string formerFirstCellAddress = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, ROW_NUMBER_INPUT_DATA_FIRST_ROW);
+        string formerLastCellAddress = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, this.Rows.Count);
+        string formerColumnLogicalRangeName = new StringBuilder().Append(formerFirstCellAddress).Append(":").Append(formerLastCellAddress).ToString();
         Excel.Range formerTargetDataColumnRange = this.get_Range(formerColumnLogicalRangeName, missing);
         formerTargetDataColumnRange.Interior.ColorIndex = COLOR_INDEX_NONE;
 
@@ -1630,11 +1629,11 @@ namespace KnnWorkbook
       }
 
       selectedYColumnName = comboBox_y.SelectedItem.ToString();
-      string columnName = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, ROW_NUMBER_INPUT_DATA_FIRST_ROW);
+      string firstCellAddress = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, ROW_NUMBER_INPUT_DATA_FIRST_ROW);
 
-      string lastRowNameInColumn = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, this.Rows.Count);
-      string logicalRangeAddrStr = new StringBuilder().Append(columnName).Append(":").Append(lastRowNameInColumn).ToString();
-      Excel.Range targetDataColumnRange = this.get_Range(logicalRangeAddrStr.ToString(), missing);
+      string lastCellAddress = addressAndRangeHelper.assembleCellAddress(selectedYColumnName, this.Rows.Count);
+      string logicalRangeAddrStr = new StringBuilder().Append(firstCellAddress).Append(":").Append(lastCellAddress).ToString();
+      Excel.Range targetDataColumnRange = this.get_Range(logicalRangeAddrStr, missing);
       // The column number is read back from a range built from the chosen letter, so the letter
       // list and the checkbox positions must cover the same columns, B to AE.
       targetDataColumnNumber = targetDataColumnRange.Column;
